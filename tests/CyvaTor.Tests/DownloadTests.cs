@@ -1,0 +1,52 @@
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Xunit;
+
+namespace CyvaTor.Tests
+{
+    [Collection("stand-in")]
+    public class DownloadTests
+    {
+        public DownloadTests(StandIn standIn)
+        {
+            StandIn.WriteServices(new System.Uri(standIn.Url).Authority);
+            swq.Version = 1.0m;
+        }
+
+        [Fact]
+        public void DownloadUnpacksEachPackAndSetsTheVersion()
+        {
+            using (Default main = new Default())
+            {
+                UpdateForm update = UpdateCheckTests.CheckUpdates(main);
+                MethodInfo downFiles = typeof(UpdateForm).GetMethod("DownFiles", BindingFlags.Instance | BindingFlags.NonPublic);
+                var shown = StandIn.ClosingDialogs(() => downFiles.Invoke(update, null));
+
+                string packs = StandIn.Dir + "ServicePackFiles/1_0to1_3/";
+                Assert.Equal("service pack 1.1\n", File.ReadAllText(packs + "doc/help.txt"));
+                Assert.Equal("inner file\n", File.ReadAllText(packs + "sub/inner.txt"));
+                Assert.Equal("hello from rar\n", File.ReadAllText(packs + "readme.txt"));
+                DataTable rows = (DataTable)update.Controls.OfType<DataGridView>().Single().DataSource;
+                Assert.Equal(new[] { "更新成功", "更新成功", "未提供" }, rows.Rows.Cast<DataRow>().Select(r => r["State"]));
+                Assert.Equal(1.2m, swq.Version);
+                Assert.Equal("当前版本：1.2", main.Controls["labVersion"].Text);
+                Assert.Contains("成功完成更新。", shown);
+                Assert.False(Directory.Exists(StandIn.Dir + "Temp"));
+            }
+        }
+
+        [Fact]
+        public void ClosingTheIdleUpdateWindowLetsItOpenAgain()
+        {
+            using (Default main = new Default())
+            {
+                UpdateCheckTests.CheckUpdates(main).Close();
+                Assert.False(main.UpdateWindow);
+                Assert.NotNull(UpdateCheckTests.CheckUpdates(main));
+            }
+        }
+    }
+}
