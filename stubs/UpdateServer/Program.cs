@@ -12,6 +12,7 @@ using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Text;
+using System.Threading;
 using System.Xml;
 using System.Xml.Serialization;
 using TELBENIA;
@@ -35,16 +36,19 @@ namespace UpdateServer
             while (true)
             {
                 HttpListenerContext ctx = listener.GetContext();
-                try
+                ThreadPool.QueueUserWorkItem(delegate
                 {
-                    Handle(ctx);
-                }
-                catch (Exception e)
-                {
-                    Console.Error.WriteLine(e);
-                    ctx.Response.StatusCode = 500;
-                }
-                ctx.Response.Close();
+                    try
+                    {
+                        Handle(ctx);
+                        ctx.Response.Close();
+                    }
+                    catch (Exception e)
+                    {
+                        Console.Error.WriteLine(e.Message);
+                        ctx.Response.Abort();
+                    }
+                });
             }
         }
 

@@ -10,6 +10,8 @@ namespace CyvaTor.Tests
     [Collection("stand-in")]
     public class DownloadTests
     {
+        private static readonly MethodInfo DownFiles = typeof(UpdateForm).GetMethod("DownFiles", BindingFlags.Instance | BindingFlags.NonPublic);
+
         public DownloadTests(StandIn standIn)
         {
             StandIn.WriteServices(new System.Uri(standIn.Url).Authority);
@@ -22,8 +24,7 @@ namespace CyvaTor.Tests
             using (Default main = new Default())
             {
                 UpdateForm update = UpdateCheckTests.CheckUpdates(main);
-                MethodInfo downFiles = typeof(UpdateForm).GetMethod("DownFiles", BindingFlags.Instance | BindingFlags.NonPublic);
-                var shown = StandIn.ClosingDialogs(() => downFiles.Invoke(update, null));
+                var shown = StandIn.ClosingDialogs(() => DownFiles.Invoke(update, null));
 
                 string packs = StandIn.Dir + "ServicePackFiles/1_0to1_3/";
                 Assert.Equal("service pack 1.1\n", File.ReadAllText(packs + "doc/help.txt"));
@@ -35,6 +36,20 @@ namespace CyvaTor.Tests
                 Assert.Equal("当前版本：1.2", main.Controls["labVersion"].Text);
                 Assert.Contains("成功完成更新。", shown);
                 Assert.False(Directory.Exists(StandIn.Dir + "Temp"));
+            }
+        }
+
+        [Fact]
+        public void NoNewerPackTellsTheUnregisteredUserItIsTheLatest()
+        {
+            swq.Version = 1.3m;
+            using (Default main = new Default())
+            {
+                UpdateForm update = UpdateCheckTests.CheckUpdates(main);
+                var shown = StandIn.ClosingDialogs(() => DownFiles.Invoke(update, null));
+
+                Assert.Contains("您的版本已是最新版本。", shown);
+                Assert.Equal("最新版本：1.3", main.Controls["labNewVersion"].Text);
             }
         }
 
