@@ -85,10 +85,15 @@ namespace UpdateServer
                 string file = Path.Combine(Root, "files", name);
                 if (Path.GetExtension(name) == ".telbenia")
                 {
-                    file = Path.Combine(Path.GetTempPath(), name);
+                    file = Path.GetTempFileName();
                     TELBENIACompress.Compress(Path.Combine(Root, "files", Path.GetFileNameWithoutExtension(name)) + "/", file);
+                    body = File.ReadAllBytes(file);
+                    File.Delete(file);
                 }
-                body = File.ReadAllBytes(file);
+                else
+                {
+                    body = File.ReadAllBytes(file);
+                }
                 ctx.Response.ContentType = "application/octet-stream";
             }
             else if (path.EndsWith("/UpdateService2012.asmx"))
