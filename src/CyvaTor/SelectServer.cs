@@ -10,7 +10,6 @@ namespace CyvaTor
     /// </summary>
     public class SelectServer
     {
-        private bool found = false;
         private string fastHostUrl = null;
 
         /// <param name="defaultUrl">默认的更新服务地址，其中的主机和端口换成各服务器的</param>
@@ -49,7 +48,6 @@ namespace CyvaTor
                 {
                     fastest = watch.ElapsedMilliseconds;
                     fastHostUrl = url;
-                    found = true;
                 }
             }
         }
@@ -57,7 +55,7 @@ namespace CyvaTor
         /// <summary>
         /// 是否找到可用的服务器
         /// </summary>
-        public bool Found { get { return found; } }
+        public bool Found { get { return fastHostUrl != null; } }
 
         /// <summary>
         /// 响应最快的服务器的更新服务地址
