@@ -82,7 +82,7 @@ namespace CyvaTor
                     //Connection name
                     if (!Win2k)
                     {
-                        net.NetConnectionID = GetUpperTrim(obj["NetConnectionID"]);
+                        net.NetConnectionID = GetTrim(obj["NetConnectionID"]);
                     }
                     else
                     {
@@ -105,6 +105,8 @@ namespace CyvaTor
                     adapterCollections.Add(net);
                 }
             }
+            managements.Dispose();
+            mos.Dispose();
             // The main adapter is picked only after every adapter has been added, because the
             // choice depends on list order.
             localAdapter = GetLocalAdapter();
@@ -216,8 +218,7 @@ namespace CyvaTor
                 DataRow[] rows = regCross.Select(string.Format("Name = '{0}' and PnpInstanceID='{1}'", EscapeFilterValue(name), EscapeFilterValue(pnpDeviceID)));
                 if (rows.Length > 0)
                 {
-                    // GetRegClass clears the address of every override it deletes, so a non-empty
-                    // value here means the deletion did not succeed.
+                    // A non-empty address is a MAC override, which only a virtual adapter has.
                     if (rows[0]["NetWorkAddress"] != System.Convert.DBNull && !string.IsNullOrEmpty(rows[0]["NetWorkAddress"].ToString()))
                     {
                         return false;
@@ -287,9 +288,10 @@ namespace CyvaTor
 
                     try
                     {
-                        nkey = reg.OpenSubKey(regkey + @"\" + subkeyNames[i], true);
+                        nkey = reg.OpenSubKey(regkey + @"\" + subkeyNames[i]);
                         object NetCfgInstanceId = nkey.GetValue("NetCfgInstanceId", null);
                         object NetworkAddress = nkey.GetValue("networkaddress", null);
+                        nkey.Close();
 
 
                         if (NetCfgInstanceId != null)
@@ -299,26 +301,9 @@ namespace CyvaTor
                             // the try and that row is dropped.
                             DataRow row = regClass.NewRow();
                             row["NetCfgInstanceId"] = GetUpperTrim(NetCfgInstanceId);
+                            // The user's address override is only read, never removed: IsPhysical
+                            // takes an adapter that has one for a virtual adapter.
                             row["networkaddress"] = GetUpperTrim(NetworkAddress);
-                            try
-                            {
-                                if (row["networkaddress"] != System.Convert.DBNull && !string.IsNullOrEmpty(row["networkaddress"].ToString()))
-                                {
-                                    nkey.DeleteValue("networkaddress", false);
-                                    // Storing null records that the override is gone, so
-                                    // IsPhysical treats this adapter as having no address.
-                                    row["networkaddress"] = null;
-
-                                    if (nkey != null)
-                                    {
-                                        nkey.Close();
-                                    }
-
-                                }
-                            }
-                            catch
-                            {
-                            }
                             regClass.Rows.Add(row);
                         }
                     }
@@ -327,6 +312,7 @@ namespace CyvaTor
                     }
                 }
             }
+            skey.Close();
             return regClass;
         }
 
@@ -365,8 +351,10 @@ namespace CyvaTor
 
                         network.Rows.Add(row);
                     }
+                    nkey.Close();
                 }
             }
+            skey.Close();
             return network;
         }
         /// <summary>

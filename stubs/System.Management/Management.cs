@@ -41,6 +41,10 @@ namespace System.Management
             return new ManagementObjectCollection(adapters);
         }
 
+        public void Dispose()
+        {
+        }
+
         private static string Read(string dir, string file)
         {
             try
@@ -66,6 +70,10 @@ namespace System.Management
         public IEnumerator GetEnumerator()
         {
             return items.GetEnumerator();
+        }
+
+        public void Dispose()
+        {
         }
     }
 

@@ -32,6 +32,8 @@ namespace CyvaTor.Tests
         public StandIn()
         {
             mono_runtime_set_main_args(1, new[] { Dir + "CyvaTor.exe" });
+            // Mono's registry for HKEY_LOCAL_MACHINE, kept in the test output folder.
+            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Dir + "registry");
             int port = FreePort();
             Url = "http://localhost:" + port + "/UpdateService2012.asmx";
             server = Process.Start(new ProcessStartInfo("mono", "UpdateServer.exe " + port) { WorkingDirectory = Dir, UseShellExecute = false });

@@ -3,6 +3,7 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using Microsoft.Win32;
 using Xunit;
 
 namespace CyvaTor.Tests
@@ -70,6 +71,34 @@ namespace CyvaTor.Tests
             finally
             {
                 swq.DefaultUrl = defaultUrl;
+            }
+        }
+
+        [Fact]
+        public void AMacOverrideIsKeptAndMarksTheAdapterVirtual()
+        {
+            const string Adapters = @"SYSTEM\CurrentControlSet\Control\{0}\{{4D36E972-E325-11CE-BFC1-08002BE10318}}\{1}";
+            AdapterInfo.Adapter local = new AdapterInfo().LocalAdapter;
+            string id = "{" + Guid.NewGuid() + "}";
+            using (RegistryKey c = Registry.LocalMachine.CreateSubKey(string.Format(Adapters, "Class", "0001")))
+            {
+                c.SetValue("NetCfgInstanceId", id);
+                c.SetValue("networkaddress", "021122334455");
+            }
+            using (RegistryKey n = Registry.LocalMachine.CreateSubKey(string.Format(Adapters, "Network", id + @"\Connection")))
+            {
+                n.SetValue("Name", local.NetConnectionID);
+                n.SetValue("PnpInstanceID", local.PNPDeviceID);
+            }
+            try
+            {
+                Assert.False(new AdapterInfo().LocalAdapter.Physical);
+                using (RegistryKey c = Registry.LocalMachine.OpenSubKey(string.Format(Adapters, "Class", "0001")))
+                    Assert.Equal("021122334455", c.GetValue("networkaddress"));
+            }
+            finally
+            {
+                Registry.LocalMachine.DeleteSubKeyTree(@"SYSTEM\CurrentControlSet");
             }
         }
 
