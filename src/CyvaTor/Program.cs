@@ -50,7 +50,8 @@ namespace CyvaTor
             /// <summary>
             /// A process counts as a running copy only if it has the same process name and the same
             /// executable path and is not this process. A copy started from another folder is not
-            /// counted.
+            /// counted, nor is one whose module this user may not read (another user's or an elevated
+            /// one).
             /// </summary>
             public static Process GetRunningInstance()
             {
@@ -58,9 +59,15 @@ namespace CyvaTor
                 string fileName = current.MainModule.FileName;
                 foreach (Process process in Process.GetProcessesByName(current.ProcessName))
                 {
-                    if ((process.MainModule.FileName == fileName) && (process.Id != current.Id))
+                    try
                     {
-                        return process;
+                        if ((process.MainModule.FileName == fileName) && (process.Id != current.Id))
+                        {
+                            return process;
+                        }
+                    }
+                    catch (System.ComponentModel.Win32Exception)
+                    {
                     }
                 }
                 return null;
