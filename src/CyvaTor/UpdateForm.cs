@@ -88,6 +88,7 @@ namespace CyvaTor
             }
             catch (Exception e)
             {
+                CloseMsg();
                 throw e;
             }
         }
@@ -158,7 +159,10 @@ namespace CyvaTor
             for (int i = 0; i < dt.Rows.Count; i++)
             {
                 Application.DoEvents();
-                downfilename.Text = "正在下载：" + System.IO.Path.GetFileName(dt.Rows[i]["Path"].ToString());
+                this.Invoke((MethodInvoker)delegate
+                {
+                    downfilename.Text = "正在下载：" + System.IO.Path.GetFileName(dt.Rows[i]["Path"].ToString());
+                });
                 string downloadPath = null;
                 if (dt.Rows[i]["Path"] is String)
                 {
@@ -169,9 +173,12 @@ namespace CyvaTor
             if (dt.Rows.Count > 0)
             {
                 MessageBox.Show("成功完成更新。", "提示：", MessageBoxButtons.OK, MessageBoxIcon.Information);
-                this.progressBar1.Visible = false;
-                this.downfilename.Visible = false;
-                this.FileSize.Visible = false;
+                this.Invoke((MethodInvoker)delegate
+                {
+                    this.progressBar1.Visible = false;
+                    this.downfilename.Visible = false;
+                    this.FileSize.Visible = false;
+                });
                 autoSet(false);
             }
             else
@@ -193,7 +200,10 @@ namespace CyvaTor
             WebClient MyWebClient = new WebClient();
             if (string.IsNullOrEmpty(Url))
             {
-                dsUpdates.Tables[0].Rows[Index]["State"] = "未提供";
+                this.Invoke((MethodInvoker)delegate
+                {
+                    dsUpdates.Tables[0].Rows[Index]["State"] = "未提供";
+                });
                 return;
             }
 
@@ -203,17 +213,26 @@ namespace CyvaTor
                 fileSize = myWebR.ContentLength;
                 if (fileSize <= 0)
                 {
-                    dsUpdates.Tables[0].Rows[Index]["State"] = "文件不可用…";
+                    this.Invoke((MethodInvoker)delegate
+                    {
+                        dsUpdates.Tables[0].Rows[Index]["State"] = "文件不可用…";
+                    });
                     myWebR.Close();
                     return;
                 }
             }
-            this.progressBar1.Minimum = 0;
-            this.progressBar1.Maximum = (int)fileSize;
-            this.progressBar1.Step = 1;
+            this.Invoke((MethodInvoker)delegate
+            {
+                this.progressBar1.Minimum = 0;
+                this.progressBar1.Maximum = (int)fileSize;
+                this.progressBar1.Step = 1;
+            });
             int j = 0;
 
-            dsUpdates.Tables[0].Rows[Index]["State"] = "下载中…";
+            this.Invoke((MethodInvoker)delegate
+            {
+                dsUpdates.Tables[0].Rows[Index]["State"] = "下载中…";
+            });
             System.IO.Stream stream = MyWebClient.OpenRead(Url);
             StreamReader sr = new StreamReader(stream);
             Byte[] btArr = new byte[fileSize];
@@ -232,13 +251,16 @@ namespace CyvaTor
                 startPosition += length;
                 readSize -= length;
                 j += length;
-                if (j <= fileSize)
-                    this.progressBar1.Value = j;
-                this.FileSize.Text = (startPosition / 1024) + "/" + (fileSize / 1024) + "Kb";
+                this.Invoke((MethodInvoker)delegate
+                {
+                    if (j <= fileSize)
+                        this.progressBar1.Value = j;
+                    this.FileSize.Text = (startPosition / 1024) + "/" + (fileSize / 1024) + "Kb";
+                });
             }
             if (DownSuccess)
             {
-                FileStream fs = new FileStream(tmpDownDir + "\\" + System.IO.Path.GetFileName(Url), FileMode.OpenOrCreate, FileAccess.Write);
+                FileStream fs = new FileStream(tmpDownDir + "\\" + System.IO.Path.GetFileName(Url), FileMode.Create, FileAccess.Write);
                 fs.Write(btArr, 0, startPosition);
                 stream.Close();
                 fs.Close();
@@ -250,18 +272,27 @@ namespace CyvaTor
                     RAR.WinRAR(this.downTemp, tmpDownDir + "\\" + System.IO.Path.GetFileName(Url), servicePackFiles);
                 /* 解压文件结束 */
 
-                this.progressBar1.Value = this.progressBar1.Maximum;
-                dsUpdates.Tables[0].Rows[Index]["State"] = "更新成功";
-                this.labCurrentVersion.Text = "当前版本：" + ver;
+                this.Invoke((MethodInvoker)delegate
+                {
+                    this.progressBar1.Value = this.progressBar1.Maximum;
+                    dsUpdates.Tables[0].Rows[Index]["State"] = "更新成功";
+                    this.labCurrentVersion.Text = "当前版本：" + ver;
 
-                d.SetVersion(decimal.Parse(ver));               
+                    d.SetVersion(decimal.Parse(ver));               
+                });
             }
             else
             {
                 stream.Close();
-                dsUpdates.Tables[0].Rows[Index]["State"] = "下载失败";
+                this.Invoke((MethodInvoker)delegate
+                {
+                    dsUpdates.Tables[0].Rows[Index]["State"] = "下载失败";
+                });
                 Thread.Sleep(1000);
-                dsUpdates.Tables[0].Rows[Index]["State"] = "准备重试";
+                this.Invoke((MethodInvoker)delegate
+                {
+                    dsUpdates.Tables[0].Rows[Index]["State"] = "准备重试";
+                });
                 Thread.Sleep(2000);
                 this.DownFile(Url, ver, Session, VersionTypeID, SN, Index);
             }
@@ -364,10 +395,17 @@ namespace CyvaTor
 
         private void _ShowMsg()
         {
-            msg.ShowDialog();
-            msg.WindowState = FormWindowState.Normal;
-            ShowWindowAsync(msg.Handle, WS_SHOWNORMAL);
-            SetForegroundWindow(msg.Handle);
+            // 窗口显示后再还原、置前；CloseMsg 若在显示之前调用，窗口就不再显示或显示后即关闭
+            msg.Shown += delegate
+            {
+                msg.WindowState = FormWindowState.Normal;
+                ShowWindowAsync(msg.Handle, WS_SHOWNORMAL);
+                SetForegroundWindow(msg.Handle);
+                if (msg.IsClose)
+                    msg.Close();
+            };
+            if (!msg.IsClose)
+                msg.ShowDialog();
             this.Activate();
         }
 

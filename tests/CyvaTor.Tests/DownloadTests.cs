@@ -1,7 +1,9 @@
+using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -24,18 +26,28 @@ namespace CyvaTor.Tests
             using (Default main = new Default())
             {
                 UpdateForm update = UpdateCheckTests.CheckUpdates(main);
-                var shown = StandIn.ClosingDialogs(() => DownFiles.Invoke(update, null));
+                DataTable rows = (DataTable)update.Controls.OfType<DataGridView>().Single().DataSource;
+                List<Thread> writers = new List<Thread>();
+                rows.ColumnChanged += delegate { writers.Add(Thread.CurrentThread); };
+                var shown = StandIn.ClosingDialogs(() =>
+                {
+                    // 下载更新, which downloads on its own thread while this one runs the window.
+                    update.Controls.OfType<Button>().Single().PerformClick();
+                    Thread down = (Thread)typeof(UpdateForm).GetField("down", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(update);
+                    while (!down.Join(50))
+                        Application.DoEvents();
+                });
 
                 string packs = StandIn.Dir + "ServicePackFiles/1_0to1_3/";
                 Assert.Equal("service pack 1.1\n", File.ReadAllText(packs + "doc/help.txt"));
                 Assert.Equal("inner file\n", File.ReadAllText(packs + "sub/inner.txt"));
                 Assert.Equal("hello from rar\n", File.ReadAllText(packs + "readme.txt"));
-                DataTable rows = (DataTable)update.Controls.OfType<DataGridView>().Single().DataSource;
                 Assert.Equal(new[] { "更新成功", "更新成功", "未提供" }, rows.Rows.Cast<DataRow>().Select(r => r["State"]));
                 Assert.Equal(1.2m, swq.Version);
                 Assert.Equal("当前版本：1.2", main.Controls["labVersion"].Text);
                 Assert.Contains("成功完成更新。", shown);
                 Assert.False(Directory.Exists(StandIn.Dir + "Temp"));
+                Assert.All(writers, t => Assert.Same(Thread.CurrentThread, t));
             }
         }
 

@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using Xunit;
@@ -71,6 +72,31 @@ namespace CyvaTor.Tests
             finally
             {
                 swq.DefaultUrl = defaultUrl;
+            }
+        }
+
+        [Fact]
+        public void AFailingServiceCallClosesTheWaitMessage()
+        {
+            string config = StandIn.Dir + "web.config";
+            string saved = File.ReadAllText(config);
+            File.WriteAllText(config, saved.Replace("VersionTypeID", "Other"));
+            try
+            {
+                using (Default main = new Default())
+                {
+                    main.Show();
+                    StandIn.ClosingDialogs(() => main.Controls.OfType<Button>().Single().PerformClick());
+
+                    Assert.Empty(main.OwnedForms);
+                    for (int i = 0; i < 50 && Application.OpenForms.OfType<Msg>().ToList().Any(f => f.Visible); i++)
+                        Thread.Sleep(100);
+                    Assert.DoesNotContain(Application.OpenForms.OfType<Msg>().ToList(), f => f.Visible);
+                }
+            }
+            finally
+            {
+                File.WriteAllText(config, saved);
             }
         }
 
