@@ -74,9 +74,8 @@ namespace CyvaTor
             }
             public static bool HandleRunningInstance(Process instance)
             {
-                // 1 is the show-normal command, so a minimised window is restored before it is
-                // brought to the front.
-                ShowWindowAsync(instance.MainWindowHandle, 1);
+                // Show-normal restores a minimised window before it is brought to the front.
+                ShowWindowAsync(instance.MainWindowHandle, WS_SHOWNORMAL);
                 return SetForegroundWindow(instance.MainWindowHandle);
             }
             /// <summary>
@@ -90,7 +89,7 @@ namespace CyvaTor
                 {
                     HandleRunningInstance(instance);
                     return true;
-                }//第一运行实例本身//The first running instance body itself
+                }//第一运行实例本身
                 return false;
             }
         }
