@@ -88,9 +88,6 @@ namespace CyvaTor
                     {
                         //获取在W2K系统上 使用WMI得不到 网络连接名 
                         //原理是使用设备ID在注册表中查询
-
-                        //    Gets him be unable to the 2K system using Be unable to get WMI to connect the name  
-                        //    The principle is to use the deviceid in the registry query
                         if (regNetwork != null)
                         {
                             // Single quotes are doubled so a quote inside the ID cannot end the
@@ -144,8 +141,8 @@ namespace CyvaTor
             {
                 if (adapterCollections.Count > 1)
                 {
-                    //名称带颜色名称
-                    //Name contains color
+                    //名称带@
+                    //Name contains @
                     bool localFound = false;
                     for (int i = 0; i < adapterCollections.Count; i++)
                     {
@@ -264,7 +261,7 @@ namespace CyvaTor
         }
         /// <summary>
         /// 获取注册表项{4D36E972-E325-11CE-BFC1-08002BE10318}
-        /// Obtaining the registry {4 D36E972-E325-11CE-BFC1-08002BE10318}
+        /// Obtaining the registry key {4D36E972-E325-11CE-BFC1-08002BE10318}
         /// </summary>
         /// <returns></returns>
         private DataTable GetRegClass()
@@ -326,8 +323,6 @@ namespace CyvaTor
         {
             DataTable network = dtRegNetwork();
             //(CLSID)               {4D36E972-E325-11CE-BFC1-08002BE10318}是固定的
-
-            //(CLSID)                   {4 D36E972-E325-11CE-BFC1-08002BE10318} is fixed
             string regkey = @"SYSTEM\CurrentControlSet\Control\Network\{4D36E972-E325-11CE-BFC1-08002BE10318}";
             RegistryKey reg = Registry.LocalMachine;
             RegistryKey skey = reg.OpenSubKey(regkey);
@@ -462,7 +457,7 @@ namespace CyvaTor
         public bool IsMacID(string value)
         {
             bool flag = false;
-            if (value != null && value != null && value.Trim() != "")
+            if (value != null && value.Trim() != "")
             {
                 // In .NET, \d also matches non-ASCII Unicode digits.
                 Match m = Regex.Match(value, @"^\d{4}$");
