@@ -22,10 +22,10 @@ namespace CyvaTor
         private softreg.UpdateService2012 ud;
         private DataSet dsUpdates;
         private bool IsRegUser = true;
-        private Thread m;
+        private Thread msgThread;
         private Msg msg = new Msg();
         private Thread down;
-        private Default d;
+        private Default mainForm;
         private string fastUrl = "";
         private string binPath = "";
         private string downTemp = Application.StartupPath + "\\Temp\\";
@@ -36,8 +36,7 @@ namespace CyvaTor
             Control.CheckForIllegalCrossThreadCalls = false;
             InitializeComponent();
             this.dataGridView1.AutoGenerateColumns = false;
-            string Text1 = "麦田软件补丁包制作工具";
-            this.Text = string.Format("{0}", Text1);
+            this.Text = "麦田软件补丁包制作工具";
             ShowMsg();
             
             
@@ -98,7 +97,7 @@ namespace CyvaTor
         /// </summary>
         private void UpdateForm_Load(object sender, EventArgs e)
         {           
-            d = (Default)this.Owner;
+            mainForm = (Default)this.Owner;
 
             if (dsUpdates == null)
                 return;
@@ -123,13 +122,13 @@ namespace CyvaTor
                     if (Directory.Exists(servicePackFiles))
                         Directory.Delete(servicePackFiles, true);
 
-                    if (d != null)
-                        d.SetNewVersion(version);
+                    if (mainForm != null)
+                        mainForm.SetNewVersion(version);
                 }
                 else
                 {
                     labNewVersion.Text = "最新版本：" + swq.Version.ToString();
-                    d.SetNewVersion(swq.Version);
+                    mainForm.SetNewVersion(swq.Version);
                     //生成服务包补丁下载目录
                     temp = swq.Version.ToString().Replace(".", "_");
                     this.servicePackFiles = string.Format(this.servicePackFiles, temp);
@@ -234,7 +233,6 @@ namespace CyvaTor
                 dsUpdates.Tables[0].Rows[Index]["State"] = "下载中…";
             });
             System.IO.Stream stream = MyWebClient.OpenRead(Url);
-            StreamReader sr = new StreamReader(stream);
             Byte[] btArr = new byte[fileSize];
             int readSize = btArr.Length;
             int startPosition = 0;
@@ -278,7 +276,7 @@ namespace CyvaTor
                     dsUpdates.Tables[0].Rows[Index]["State"] = "更新成功";
                     this.labCurrentVersion.Text = "当前版本：" + ver;
 
-                    d.SetVersion(decimal.Parse(ver));               
+                    mainForm.SetVersion(decimal.Parse(ver));               
                 });
             }
             else
@@ -330,8 +328,8 @@ namespace CyvaTor
                         down.Abort();
                     }
                     catch { }
-                    d.SetVersion();
-                    d.UpdateWindow = false;
+                    mainForm.SetVersion();
+                    mainForm.UpdateWindow = false;
                 }
                 else
                 {
@@ -341,8 +339,8 @@ namespace CyvaTor
             }
             else
             {
-                d.SetVersion();
-                d.UpdateWindow = false;
+                mainForm.SetVersion();
+                mainForm.UpdateWindow = false;
             }
         }
 
@@ -389,8 +387,8 @@ namespace CyvaTor
 
         private void ShowMsg()
         {
-            this.m = new Thread(this._ShowMsg);
-            this.m.Start();
+            this.msgThread = new Thread(this._ShowMsg);
+            this.msgThread.Start();
         }
 
         private void _ShowMsg()
