@@ -15,15 +15,15 @@ namespace TELBENIA
         /// </summary>
         public static void Compress(string dirPath, string fileName)
         {
-            List<SerializeFileInfo> slizeFileList = new List<SerializeFileInfo>();
+            List<SerializeFileInfo> serializeFileList = new List<SerializeFileInfo>();
 
-            SetSerializeFileInfo(dirPath,null,slizeFileList);
+            SetSerializeFileInfo(dirPath,null,serializeFileList);
 
             IFormatter formatter = new BinaryFormatter();
 
             using (Stream stream = new MemoryStream())
             {
-                formatter.Serialize(stream, slizeFileList);
+                formatter.Serialize(stream, serializeFileList);
                 // Rewind so the compression step reads the serialized bytes from the start.
                 stream.Position = 0;
                 CreateCompressFile(stream, fileName);
@@ -36,12 +36,12 @@ namespace TELBENIA
         /// </summary>
         public static void DeCompress(string fileName, string dirPath)
         {
-            using (Stream outStream = File.OpenRead(fileName))
+            using (Stream inStream = File.OpenRead(fileName))
             {
                 using (Stream ms = new MemoryStream())
                 {
                     // leaveOpen is true; the outer using still closes the file.
-                    using (GZipStream gzipStream = new GZipStream(outStream,
+                    using (GZipStream gzipStream = new GZipStream(inStream,
                      CompressionMode.Decompress, true))
                     {
                         byte[] tmpBytes = new byte[4096];
@@ -144,12 +144,12 @@ namespace TELBENIA
         /// <summary>
         /// 组装序列化文件对象
         /// </summary>
-        private static void SetSerializeFileInfo(string dirpath, string dirpath2, List<SerializeFileInfo> sfiles)
+        private static void SetSerializeFileInfo(string dirpath, string subPath, List<SerializeFileInfo> sfiles)
         {
             // Stored paths use "/" and end with it, e.g. "sub/inner/", so a folder plus a path
             // plus a file name joins without extra separators. The root gives "".
-            dirpath2 = string.IsNullOrEmpty(dirpath2) ? "" : dirpath2 + "/";
-            DirectoryInfo directory = new DirectoryInfo(dirpath + dirpath2);
+            subPath = string.IsNullOrEmpty(subPath) ? "" : subPath + "/";
+            DirectoryInfo directory = new DirectoryInfo(dirpath + subPath);
 
             foreach (var f in directory.GetFileSystemInfos())
             {
@@ -157,13 +157,13 @@ namespace TELBENIA
                 {
                     // Reads each whole file into memory; the complete list is serialized and then
                     // compressed, so package size is bounded by available memory.
-                    byte[] tmpBuffer = File.ReadAllBytes(dirpath + dirpath2 + f.Name);
-                    SerializeFileInfo sfInfo = new SerializeFileInfo(f.Name, tmpBuffer, dirpath2);
+                    byte[] tmpBuffer = File.ReadAllBytes(dirpath + subPath + f.Name);
+                    SerializeFileInfo sfInfo = new SerializeFileInfo(f.Name, tmpBuffer, subPath);
                     sfiles.Add(sfInfo);
                 }
                 else if(f is DirectoryInfo)
                 {
-                    SetSerializeFileInfo(dirpath, dirpath2 + f.Name, sfiles);
+                    SetSerializeFileInfo(dirpath, subPath + f.Name, sfiles);
                 }
             }
         }
